@@ -52,9 +52,10 @@ public class AdManager : MonoBehaviour
     private static int adheight = 1920;
 
     /// <summary>
-    /// The response is read as a comma-separated list by index in SendSplashAd.
+    /// The response is read as a comma-separated list by index in SendSplashAd. The setting
+    /// AD_CONFIG_URL points it elsewhere.
     /// </summary>
-    private static string bgurl = "http://203.0.113.10:8080/yunying/qufumanage/wtlqzl_yyh.php";
+    private static string bgurl = Environment.GetEnvironmentVariable("AD_CONFIG_URL") ?? "http://203.0.113.10:8080/yunying/qufumanage/wtlqzl_yyh.php";
 
     /// <summary>
     /// These stay empty until SendSplashAd parses the config. A load requested before that passes

@@ -16,6 +16,10 @@ public class StageElementManager : MonoBehaviour
 
     public void DisableColliders()
     {
+        for (int i = 0; i < colliderListToDisable.Count; i++)
+        {
+            colliderListToDisable[i].enabled = false;
+        }
     }
 
     /// <summary>
