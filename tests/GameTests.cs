@@ -138,6 +138,35 @@ public class GameTests
     }
 
     [Fact]
+    public void BonusHitScoresRedThirtyAndAnythingElseFive()
+    {
+        foreach (var (target, text) in new[] { ("Red", "x30"), ("Floor", "x5") })
+        {
+            GameManager game = Play.Start();
+            ReachBonus(game);
+            Play.Do("wait 3", "drag 600 600 300 300", "hit " + target);
+            Assert.Equal(text, game.Result_UI_BonusText.text);
+        }
+    }
+
+    [Fact]
+    public void RivalWaitsLessOnLaterStageTiers()
+    {
+        foreach (var (stage, least, most) in new[] { (0, 5f, 10f), (10, 4f, 7f), (30, 3f, 6f), (50, 2f, 5f) })
+        {
+            GameManager game = Play.Start(seconds: 0.1f);
+            EnemyManager rival = game.Enemy.GetComponent<EnemyManager>();
+            rival.stageElements.AddRange(Enumerable.Repeat(rival.stageElements[0], 60));
+            typeof(EnemyManager).GetField("currentLevel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(rival, stage);
+
+            Play.Do(System.FormattableString.Invariant($"wait {least + 1.35f}"));
+            Assert.True(game.Enemy.GetComponent<Rigidbody>().isKinematic);
+            Play.Do(System.FormattableString.Invariant($"wait {most - least + 0.3f}"));
+            Assert.False(game.Enemy.GetComponent<Rigidbody>().isKinematic);
+        }
+    }
+
+    [Fact]
     public void RivalThrowsReturnsMissesScoresAndWinsAtTheLastStage()
     {
         GameManager game = Play.Start();

@@ -56,7 +56,7 @@ public static class Play
         Console.SetOut(output);
         Scenes.Register();
         SceneManager.LoadScene(0);
-        Do("wait " + seconds);
+        Do(FormattableString.Invariant($"wait {seconds}"));
         return Find<GameManager>();
     }
 
