@@ -110,6 +110,10 @@ public static class Commands
         Console.WriteLine($"player rate {game.Player.GetComponent<PlayerMovement>().GetRatePositionOnSpline():0.00}, marker {game.LevelPositionPlayerImage.transform.position}");
         Console.WriteLine($"rival rate {game.Enemy.GetComponent<EnemyManager>().GetRatePositionOnSpline():0.00}, marker {game.LevelPositionEnemyImage.transform.position}");
         Console.WriteLine($"crown on {game.Crown.transform.parent?.name}");
+        TruckManager playerTruck = game.PlayerTruck.GetComponent<TruckManager>();
+        Console.WriteLine($"trucks at x {game.PlayerTruck.transform.position.x:0.00} and {game.EnemyTruck.transform.position.x:0.00}, "
+            + $"player truck celebrating {playerTruck.GoalCelebrateElement.activeSelf}, its basket at {playerTruck.ActualBasket.transform.localPosition}, "
+            + $"bonus celebration {game.CelebrationObject.activeSelf}");
         Console.WriteLine($"completed panel {(game.Result_UI_LevelCompleted.activeSelf ? "shown" : "hidden")}, bonus text \"{game.Result_UI_BonusText.text}\"");
         Console.WriteLine($"failed panel {(game.Result_UI_LevelFailed.activeSelf ? "shown" : "hidden")}, percentage text \"{game.Result_UI_PercentageText.text}\"");
         var ball = game.Player.GetComponent<Rigidbody>();

@@ -9,7 +9,7 @@ using UnityEngine;
 
 namespace ByteDance.Union
 {
-    public enum AdOrientation { Vertical, Horizontal }
+    public enum AdOrientation { Horizontal }
 
     public sealed class AdSlot
     {

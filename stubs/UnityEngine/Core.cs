@@ -65,7 +65,6 @@ namespace UnityEngine
             Host.objects.Add(this);
         }
 
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
@@ -213,7 +212,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static bool building;
-        public static int frameCount { get; private set; }
+        static int frameCount;
         internal static double time;
 
         /// <summary>Runs a scene's builder; Awake follows once every field is set, as after a scene file is read.</summary>
