@@ -67,7 +67,4 @@ public static class Play
     }
 
     public static T Find<T>() where T : Component => (T)UnityEngine.Object.FindObjectOfType(typeof(T));
-
-    public static T Field<T>(object target, string name) =>
-        (T)target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
 }

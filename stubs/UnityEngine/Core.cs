@@ -231,15 +231,15 @@ namespace UnityEngine
         {
             frameCount++;
             time += Time.deltaTime;
-            foreach (var b in Behaviours(true).Where(b => !b.started))
+            foreach (var b in Behaviours().Where(b => !b.started))
             {
                 b.started = true;
                 Send(b, "Start");
             }
-            foreach (var b in Behaviours(true)) Send(b, "FixedUpdate");
-            foreach (var b in Behaviours(true)) Send(b, "Update");
+            foreach (var b in Behaviours()) Send(b, "FixedUpdate");
+            foreach (var b in Behaviours()) Send(b, "Update");
             foreach (var c in coroutines.ToList()) Resume(c);
-            foreach (var b in Behaviours(true)) Send(b, "LateUpdate");
+            foreach (var b in Behaviours()) Send(b, "LateUpdate");
             coroutines.RemoveAll(c => c.stopped);
             objects.RemoveAll(g => g.destroyed);
             Input.EndFrame();
@@ -277,9 +277,9 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> Live() => objects.Where(g => !g.destroyed && g.activeInHierarchy).ToList();
 
-        static IEnumerable<MonoBehaviour> Behaviours(bool enabledOnly) =>
-            Live().SelectMany(g => g.components.OfType<MonoBehaviour>())
-                .Where(b => b.awoken && (!enabledOnly || b.enabled)).ToList();
+        /// <summary>The awoken, enabled behaviours of active objects.</summary>
+        static IEnumerable<MonoBehaviour> Behaviours() =>
+            Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.awoken && b.enabled).ToList();
 
         /// <summary>Awake, once, for the behaviours of an object (and its children) once it is active; disabled ones too.</summary>
         internal static void Awaken(GameObject go)
