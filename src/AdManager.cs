@@ -437,7 +437,7 @@ public class AdManager : MonoBehaviour
 
     /// <summary>
     /// Shows the ad as soon as it loads. When the video is cached, it marks the stored ad
-    /// downloaded and shows it again.
+    /// downloaded.
     /// </summary>
     private class FullScreenVideoAdListener : IFullScreenVideoAdListener
     {
@@ -476,7 +476,6 @@ public class AdManager : MonoBehaviour
             if (csj.fullScreenVideoAd != null)
             {
                 csj.fullScreenVideoAd.IsDownloaded = true;
-                csj.fullScreenVideoAd.ShowFullScreenVideoAd();
             }
         }
     }
@@ -561,7 +560,6 @@ public class AdManager : MonoBehaviour
             {
                 csj.rewardAd.SetRewardAdInteractionListener(new RewardAdInteractionListener(csj));
                 csj.rewardAd.SetDownloadListener(new AppDownloadListener(csj));
-                csj.rewardAd.ShowRewardVideoAd();
             }
         }
     }
@@ -628,6 +626,10 @@ public class AdManager : MonoBehaviour
                 switch (this.type)
                 {
                     case 1:
+                        if (csj.mExpressBannerAd != null)
+                        {
+                            NativeAdManager.Instance().DestoryExpressAd(csj.mExpressBannerAd.handle);
+                        }
                         csj.mExpressBannerAd = enumerator.Current;
                         csj.ShowExpressBannerAd();
                         break;

@@ -40,11 +40,12 @@ public class AdTests
         Assert.Equal(1, Count("[ad] express banner 945000005 shown"));
         Play.Do("wait 28");
         Assert.Equal(2, Count("[ad] express banner 945000005 shown"));
+        Assert.Equal(1, Count("[ad] express banner 945000005 destroyed"));
         Play.Do("wait 7");
         Assert.Equal(3, Count("[ad] express banner 945000005 shown"));
 
         Play.Do("dislike");
-        Assert.Equal(1, Count("[ad] express banner 945000005 destroyed"));
+        Assert.Equal(3, Count("[ad] express banner 945000005 destroyed"));
         Play.Do("press AdManager.ShowExpressBannerAd");
         Assert.Equal(4, Count("[ad] express banner 945000005 shown"));
     }
@@ -57,11 +58,10 @@ public class AdTests
         Assert.Equal(0, Count("[ad] full-screen video"));
 
         Play.Do("press AdManager.FirstShowBannerVideoBtAd");
-        Assert.Equal(1, Count("[ad] full-screen video 945000007 shown\n"));
-        Assert.Equal(1, Count("[ad] full-screen video 945000007 shown (cached)"));
+        Assert.Equal(1, Count("[ad] full-screen video 945000007 shown"));
 
         Play.Do("wait 28", "press AdManager.ShowBannerVideoBtAd");
-        Assert.Equal(4, Count("[ad] full-screen video 945000007 shown"));
+        Assert.Equal(2, Count("[ad] full-screen video 945000007 shown"));
         Assert.False(AdManager.manager.OkOpen);
         Assert.Equal(12f, AdManager.manager.timer, 1);
     }
@@ -72,7 +72,7 @@ public class AdTests
         Play.Start(Reply);
         Play.Do("press AdManager.WatchRewardedVideoAd", "press AdManager.ShowExpressRewardAd");
         var shown = Regex.Matches(Play.output.ToString(), @"\[ad\] reward video 945000006 shown: 金币 x 50 for user 945225215(\d+)");
-        Assert.Equal(3, shown.Count);
+        Assert.Equal(2, shown.Count);
         Assert.Single(shown.Select(m => m.Groups[1].Value).Distinct());
         Assert.InRange(int.Parse(shown[0].Groups[1].Value), 1, 9999);
     }
