@@ -85,10 +85,9 @@ public class BasketMovementLinear : MonoBehaviour
             default:
                 break;
         }
-        // Stops Update from moving the basket until the coroutine finishes. clipPosition is kept,
-        // so the new path starts at the same fraction.
+        // Stops Update from moving the basket until the coroutine has eased it onto the new path.
+        // clipPosition is kept, so the new path starts at the same fraction.
         isRearranging = true;
-        transform.localPosition = Vector3.Lerp(fromPoint, toPoint, clipPosition);
         if (Random.value > 0.5f)
         {
             isRight = true;

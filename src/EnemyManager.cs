@@ -315,13 +315,14 @@ public class EnemyManager : MonoBehaviour
 
                 float ang0=0;
                 float ang1=0;
+                int tries = 0;
                 // Rerolls the force until LaunchAngle finds a reachable angle. Only the x gap is
-                // passed as the distance, and the loop never ends if no force in the 5–15 range
-                // can reach the basket.
+                // passed as the distance. After 100 tries with no force in the 5–15 range reaching
+                // the basket, the last force is thrown flat and misses.
                 do
                 {
                     ballForce = Random.Range(5f, 15f);
-                } while (!LaunchAngle(ballForce, Mathf.Abs(pointPosXZ.x-basketPosXZ.x), yOffset, -9.8f, out ang0, out ang1));
+                } while (!LaunchAngle(ballForce, Mathf.Abs(pointPosXZ.x-basketPosXZ.x), yOffset, -9.8f, out ang0, out ang1) && ++tries < 100);
 
                 // Only the steep solution ang0 is used. Its sign is flipped for the z rotation,
                 // and a small integer jitter is added because Random.Range with int bounds returns
@@ -384,14 +385,15 @@ public class EnemyManager : MonoBehaviour
         PlaceFollower();
     }
     /// <summary>
-    /// Any trigger counts as a goal. The stuck-ball timer is cancelled so the miss path does not
-    /// also fire.
+    /// Any trigger counts as a goal. The stuck-ball timer and a return already started by a floor
+    /// hit are cancelled so the miss path does not also fire.
     /// </summary>
     private void OnTriggerEnter(Collider other)
     {
         StartCoroutine("GoalScoreCoroutiene");
         Camera.main.GetComponent<GameManager>().EnemyTruck.GetComponent<TruckManager>().GoalSecured();
         StopCoroutine("WaitToCheckIfBallGotStuck");
+        StopCoroutine("PlayerReturnBall");
         hasScore = true;
         GoalCollisionCollider = other;
         // Briefly ignores the goal collider so the ball is not knocked back out while passing

@@ -52,9 +52,6 @@ public class GameManager : MonoBehaviour
 
         while (elapsed < duration)
         {
-            // The position is re-read each frame, so offsets accumulate instead of being restored
-            // until the end.
-            originalPos = transform.localPosition;
             float x = Random.Range(-1f, 1f) * magnitude;
             float y = Random.Range(-1f, 1f) * magnitude;
 

@@ -278,11 +278,13 @@ public class PlayerMovement : MonoBehaviour
     }
 
     /// <summary>
-    /// Any trigger counts as a goal; hasScore stops the floor hit from starting a return.
+    /// Any trigger counts as a goal; hasScore stops a later floor hit from starting a return, and
+    /// a return that an earlier floor hit started is cancelled.
     /// </summary>
     private void OnTriggerEnter(Collider other)
     {
         StopCoroutine("WaitToCheckIfBallGotStuck");
+        StopCoroutine("PlayerReturnBall");
         
         hasScore = true;
         GoalCollisionCollider = other;
@@ -426,9 +428,9 @@ public class PlayerMovement : MonoBehaviour
 
 
 
-            // Touch is read after the mouse path; on devices that report both, both can run in one
-            // frame.
-            if (Input.touches.Length > 0)
+            // Touch is read after the mouse path; on devices that report both, a release that the
+            // mouse path has launched is not launched again.
+            if (Input.touches.Length > 0 && !hasLaunched)
             {
                 if (Input.touches[0].phase == TouchPhase.Began)
                 {

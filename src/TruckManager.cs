@@ -95,6 +95,7 @@ public class TruckManager : MonoBehaviour
             ratePositionOnSpline = Mathf.Lerp(previousPathPlayerPosition, position.x, lerpPointForMovement);
            
         }
+        PlaceFollower();
     }
 
 }

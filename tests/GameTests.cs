@@ -109,6 +109,10 @@ public class GameTests
         Assert.True(ball.isKinematic);
         Play.Do("wait 1", "drag 600 600 300 300");
         Assert.False(ball.isKinematic);
+        Play.Do("floor", "wait 0.5", "goal", "wait 0.9");
+        Assert.False(ball.isKinematic);
+        Play.Do("wait 4", "drag 600 600 300 300");
+        Assert.False(ball.isKinematic);
 
         Play.Do("wait 9.9");
         Assert.False(ball.isKinematic);
@@ -130,6 +134,13 @@ public class GameTests
         Assert.True(game.followPlayerBall);
         Vector3 body = game.Player.GetComponent<PlayerMovement>().HumanBody.transform.position;
         Assert.Equal(body.x - 7.2f, game.transform.position.x, 1);
+
+        Play.Do("wait 3");
+        Vector3 camera = game.transform.position;
+        game.CameraSharePerusu();
+        Play.Do("wait 0.15");
+        Assert.Equal(camera.y, game.transform.position.y, 3);
+        Assert.Equal(camera.z, game.transform.position.z, 3);
 
         Play.Do("drag 600 600 300 300", "hit Yellow");
         Assert.True(game.Result_UI_LevelCompleted.activeSelf);
@@ -194,6 +205,17 @@ public class GameTests
 
         Assert.True(game.Result_UI_LevelFailed.activeSelf);
         Assert.Equal((int)(99.9f / stages) + "%", game.Result_UI_PercentageText.text);
+
+        game = Play.Start();
+        ball = game.Enemy.GetComponent<Rigidbody>();
+        Play.Do("wait 10", "floor rival", "wait 1", "goal rival", "wait 5.5");
+        Assert.False(ball.isKinematic);
+
+        game = Play.Start(seconds: 0.1f);
+        game.EnemyTruck.GetComponent<TruckManager>().ActualBasket = new GameObject("OutOfReach");
+        game.EnemyTruck.GetComponent<TruckManager>().ActualBasket.transform.position = new Vector3(1000, 0, 0);
+        Play.Do("wait 12");
+        Assert.False(game.Enemy.GetComponent<Rigidbody>().isKinematic);
     }
 
     [Fact]
